@@ -110,6 +110,7 @@ public class GameGUI : MonoBehaviour {
 		is_gameover = false;
 		gun = gunsetting.getGun();
 		coin_text.text = "0";
+		setsound();
 
 		
 		
