@@ -176,7 +176,7 @@ public static class Scenes
     {
         var paths = new[] { path(0), path(1), path(2) };
         var ducks = obj("Ducks", null).AddComponent<DuckHandle>();
-        var offsets = new[] { (0f, 0f, 0f), (4.4f, 0.24f, 3.6f), (4f, 2f, -3f), (7f, -1f, 2f), (3f, 3f, 5f), (10f, 1f, -2f), (8f, 4f, 4f), (12f, -1f, 3f), (14f, 2f, -1f), (6f, 1f, 1f) };
+        var offsets = new[] { (0f, 0f, 0f), (4.4f, 0.24f, 3.6f), (8f, 2f, -3f), (11f, -1f, 2f), (14f, 3f, 5f), (17f, 1f, -2f), (20f, 4f, 4f), (23f, -1f, 3f), (26f, 2f, -1f), (13f, 1f, 1f) };
         ducks.ducks = new Transform[offsets.Length];
         for (int i = 0; i < offsets.Length; i++)
         {

@@ -54,9 +54,21 @@ public abstract class Play : IDisposable
 
     protected void clean() => Assert.True(Engine.exceptions == 0, console.ToString());
 
-    /// <summary>A live target that no other live collider stands near, on the camera's line to it.</summary>
+    /// <summary>Runs frames until the condition holds, as a player waits for something to happen.</summary>
+    protected static void until(Func<bool> condition, float seconds = 30)
+    {
+        for (float t = 0; !condition(); t += Engine.frame)
+        {
+            Assert.True(t < seconds, "waited in vain");
+            run("wait " + Engine.frame.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+    }
+
+    /// <summary>A live target within the aim's reach that no other live collider stands near, on the camera's line to it.</summary>
     protected static Transform lone(string tag = "duck")
     {
+        if (!Camera.main)
+            return null;
         var eye = Camera.main.transform.position;
         var live = Engine.objects.Where(go => go.activeInHierarchy && go.GetComponent<BoxCollider>() is BoxCollider b && b.enabled)
             .Select(go => go.transform).ToList();
@@ -66,8 +78,8 @@ public abstract class Play : IDisposable
             float along = Vector3.Dot(v, dir);
             return along < 0 ? float.MaxValue : (v - dir * along).magnitude;
         }
-        return live.Where(t => t.tag == tag).FirstOrDefault(t =>
-            live.All(o => o == t || off(o, (t.position - eye).normalized) > 2.5f));
+        return live.Where(t => t.tag == tag && MathF.Abs(t.position.x - eye.x) < 1.6f * (t.position.z - eye.z)).FirstOrDefault(t =>
+            live.All(o => o == t || off(o, (t.position - eye).normalized) > 1.8f));
     }
 
     /// <summary>Drags the aim, as a player does, until the target's screen point is at the crosshair.</summary>
@@ -89,6 +101,7 @@ public abstract class Play : IDisposable
     /// <summary>Aims at a lone target and presses the shoot button.</summary>
     protected static Transform shoot(string tag = "duck")
     {
+        until(() => lone(tag) != null);
         var t = lone(tag);
         aim(t);
         run("Canvas.shootPressed");
