@@ -98,6 +98,19 @@ public class HuntTests : Play
         clean();
     }
 
+    [Theory]
+    [InlineData(0f, 0.5f)]
+    [InlineData(0.3f, 1.0f)]
+    [InlineData(0.6f, 1.5f)]
+    [InlineData(1f, 2.0f)]
+    public void range_upgrades_widen_the_far_shot(float range, float radius)
+    {
+        PlayerPrefs.SetFloat("range1", range);
+        hunt(0);
+        Assert.Equal(radius, find("Boat/GunCamera/Gunsetting/Gun1").GetComponent<Gun>().radius_far);
+        clean();
+    }
+
     [Fact]
     public void a_shot_at_a_duck_kills_it_and_scores()
     {
