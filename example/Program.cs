@@ -24,7 +24,13 @@ public static class Host
         boot(args.Length > 0 ? args[0] : null);
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
-            command(line);
+        {
+            try { command(line); }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("cannot read " + line + ": " + e.Message);
+            }
+        }
     }
 
     public static void boot(string prefs)

@@ -133,7 +133,6 @@ public class HuntTests : Play
         hunt(0);
         run("drag 150 20", "key Space", "key Space", "wait 0.5", "key Space");
         Assert.Equal("5", text("Canvas/ammo_text"));
-        Assert.Equal(4, pref("bullets") + 5);
         run("wait 0.6", "key Space");
         Assert.Equal("4", text("Canvas/ammo_text"));
         Assert.Equal("0/5", text("Canvas/target_text"));

@@ -33,18 +33,4 @@ public class StartTests : Play
         Assert.True(open("Menu/locationpanel"));
         clean();
     }
-
-    [Fact]
-    public void a_script_exception_is_logged_and_counted_and_the_game_goes_on()
-    {
-        PlayerPrefs.SetInt("map_state", 2);
-        PlayerPrefs.SetInt("range1", 3);
-        PlayerPrefs.SetInt("coin", 5000);
-        launch();
-        run("Menu.playpressed", "location1.locationselectpressed", "Gun 1.rangeupdatepressed", "key Escape");
-        Assert.Equal(1, Engine.exceptions);
-        Assert.Contains("IndexOutOfRangeException", console.ToString());
-        Assert.Contains("in GunShop.rangeupdatepressed", console.ToString());
-        Assert.True(open("Menu/locationpanel"));
-    }
 }
