@@ -28,6 +28,7 @@ public static class Scenes
     {
         var go = new GameObject(name);
         go.transform.parent = parent;
+        go.transform.localPosition = Vector3.zero;
         go.SetActive(active);
         return go;
     }

@@ -332,8 +332,9 @@ public class GameGUI : MonoBehaviour {
 				coin = coin - 200;
 			}
 			coin_text.text = coin.ToString();
-			// Undoes the score banking GameOver did, since the session resumes and will bank
-			// again.
+			// Undoes the banking GameOver did for the coins the session keeps and for the score,
+			// since the session resumes and will bank again.
+			PlayerPrefs.SetInt("coin", PlayerPrefs.GetInt("coin") - coin);
 			PlayerPrefs.SetInt("score", PlayerPrefs.GetInt("score") - score);
 
 			gunupdatecoin.SetActive(false);

@@ -200,7 +200,7 @@ public class MainMenu : MonoBehaviour {
         }
         else
         {
-			PlayerPrefs.SetInt ("selected_level",1);
+			PlayerPrefs.SetInt ("selected_level",0);
             gunscheck();
             location_panel.SetActive(false);
             guns_panel.SetActive(true);
@@ -243,7 +243,7 @@ public class MainMenu : MonoBehaviour {
         }
         else
         {
-			PlayerPrefs.SetInt ("selected_level",2);
+			PlayerPrefs.SetInt ("selected_level",1);
             newscreen = guns_panel;
             gunscheck();
             location_panel.SetActive(false);
@@ -1037,7 +1037,7 @@ public class MainMenu : MonoBehaviour {
 	/// </summary>
 	public void selectmap(int num)
 	{
-		if (PlayerPrefs.GetInt ("selected_level") == 1) {
+		if (PlayerPrefs.GetInt ("selected_level") == 0) {
 			print("loc 1");
 			if (num <= PlayerPrefs.GetInt ("map_state")) {
 
@@ -1074,7 +1074,7 @@ public class MainMenu : MonoBehaviour {
     /// </summary>
     private void onof()
     {
-        if (PlayerPrefs.GetInt("selected_level") == 1)
+        if (PlayerPrefs.GetInt("selected_level") == 0)
         {
             for (int i = 0; i < map2_open.Length; i++)
             {
@@ -1120,7 +1120,7 @@ public class MainMenu : MonoBehaviour {
             mapback_button.gameObject.SetActive(true);
         }
         //for location 1
-        if (PlayerPrefs.GetInt("selected_level") == 1)
+        if (PlayerPrefs.GetInt("selected_level") == 0)
         {
             print("loc 1");
             selected_map = PlayerPrefs.GetInt("map_state");
@@ -1155,7 +1155,7 @@ public class MainMenu : MonoBehaviour {
 		for (int i = 0; i < map_locks.Length; i++) {
 			map_locks [i].SetActive (true);
 		}
-		if (PlayerPrefs.GetInt ("selected_level") == 1) {
+		if (PlayerPrefs.GetInt ("selected_level") == 0) {
 			map_open [selected_map].GetComponent<Animator> ().enabled = false;
 		}
 
@@ -1163,7 +1163,7 @@ public class MainMenu : MonoBehaviour {
 		for (int i = 0; i < map2_locks.Length; i++) {
 			map2_locks [i].SetActive (true);
 		}
-		if (PlayerPrefs.GetInt ("selected_level") == 2) {
+		if (PlayerPrefs.GetInt ("selected_level") == 1) {
 			map2_open [selected_map].GetComponent<Animator> ().enabled = false;
 		}
 
@@ -1267,7 +1267,7 @@ public class MainMenu : MonoBehaviour {
                     PlayerPrefs.SetInt("energy", 7);
                 }
 
-                PlayerPrefs.SetString("time", System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"));
+                PlayerPrefs.SetString("time", System.Convert.ToDateTime(PlayerPrefs.GetString("time")).AddMinutes(5 * energy_earned).ToString("MM/dd/yyyy HH:mm:ss"));
             }
             setallscores();
         }
@@ -1576,7 +1576,7 @@ public class MainMenu : MonoBehaviour {
 	private void loadnextscene ()
 	{
 		loading_panel.SetActive (true);
-		if (PlayerPrefs.GetInt ("selected_level") == 1) {
+		if (PlayerPrefs.GetInt ("selected_level") == 0) {
 			result = SceneManager.LoadSceneAsync (2);
 		} 
 		else {

@@ -150,7 +150,9 @@ public class HuntTests : Play
         Assert.False(open("Canvas"));
         Assert.Equal(0, Duck.speed);
         Assert.Equal(2, flock.kill_in_wave);
-        until(() => !open("Bullet0"), 5);
+        run("wait 2");
+        Assert.True(open("Bullet0"));
+        until(() => !open("Bullet0"), 3);
         Assert.True(open("Canvas"));
         Assert.Equal(8, Duck.speed);
         Assert.Equal("2/5", text("Canvas/target_text"));
@@ -263,6 +265,25 @@ public class HuntTests : Play
         Assert.Equal(1, Time.timeScale);
         missAll();
         Assert.True(open("Canvas/gameover_panel"));
+        Assert.Equal(100, pref("coin"));
+        clean();
+
+        // 14 kills keep 210 coins in the session: 10 of them stay after the 200 and are banked once.
+        Engine.Reset();
+        PlayerPrefs.SetInt("coin", 1000);
+        PlayerPrefs.SetInt("map_state", 3);
+        hunt(0, 3);
+        while (flock.kill_in_wave < 14)
+        {
+            shoot();
+            run("wait 1");
+        }
+        missAll();
+        Assert.Equal(1210, pref("coin"));
+        run("Canvas.buybulletspressed");
+        Assert.Equal("10", text("Canvas/coin_text"));
+        missAll();
+        Assert.Equal(1010, pref("coin"));
         clean();
     }
 

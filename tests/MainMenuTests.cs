@@ -29,7 +29,7 @@ public class MainMenuTests : Play
         PlayerPrefs.SetInt("Played", 4);
         PlayerPrefs.SetInt("energy", 3);
         PlayerPrefs.SetString("time", System.DateTime.Now.AddMinutes(-12).ToString("MM/dd/yyyy HH:mm:ss"));
-        PlayerPrefs.SetInt("selected_level", 1);
+        PlayerPrefs.SetInt("selected_level", 0);
         PlayerPrefs.SetInt("map_state", 2);
         launch();
         Assert.True(open("MainMenu/rateus_panel"));
@@ -47,9 +47,15 @@ public class MainMenuTests : Play
     [Fact]
     public void energy_refills_a_point_each_5_minutes_up_to_7()
     {
+        const string format = "MM/dd/yyyy HH:mm:ss";
+        var saved = System.DateTime.Now.AddMinutes(-12);
         PlayerPrefs.SetInt("energy", 2);
-        PlayerPrefs.SetString("time", System.DateTime.Now.AddMinutes(-60).ToString("MM/dd/yyyy HH:mm:ss"));
+        PlayerPrefs.SetString("time", saved.ToString(format));
         launch();
+        Assert.Equal(4, pref("energy"));
+        Assert.Equal(saved.AddMinutes(10).ToString(format), PlayerPrefs.GetString("time"));
+        PlayerPrefs.SetString("time", System.DateTime.Now.AddMinutes(-60).ToString(format));
+        run("MainMenu.playPressed");
         Assert.Equal(7, pref("energy"));
         clean();
     }
@@ -105,7 +111,7 @@ public class MainMenuTests : Play
         Assert.Equal(1, pref("location2"));
         Assert.Equal("100", text("MainMenu/coin_text"));
         run("MainMenu.location2_pressed");
-        Assert.Equal(2, pref("selected_level"));
+        Assert.Equal(1, pref("selected_level"));
         Assert.Equal(0, pref("wave_no"));
         Assert.True(open("MainMenu/guns_panel"));
         clean();
@@ -227,8 +233,10 @@ public class MainMenuTests : Play
         Assert.Equal(1, pref("position"));
         Assert.False(find("MainMenu/maphunt_button").GetComponent<Button>().interactable);
         Assert.True(open("MainMenu/loading_panel"));
-        run("wait 5.2");
+        run("wait 5.2", "wait 0.1");
         Assert.Equal(2, scene);
+        Assert.Equal("0/8", text("Canvas/target_text"));
+        Assert.Equal("Hunt 8 Ducks With 9 Bullets", text("Canvas/skippanel/skiptext"));
         clean();
     }
 
