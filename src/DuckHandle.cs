@@ -149,11 +149,15 @@ public class DuckHandle : MonoBehaviour {
 			print ("wave 7");
 		} else if (PlayerPrefs.GetInt ("wave_no") == 8) {
 				target = 35;
+			Gun.ammo = 36;
+			GameGUI.instance.showAmmo(Gun.ammo);
 			speed = 10f;
 			GameGUI.instance.showtarget (target, kill_in_wave);
 			print ("wave 8");
 		} else if (PlayerPrefs.GetInt ("wave_no") == 9) {
 				target = 40;
+			Gun.ammo = 41;
+			GameGUI.instance.showAmmo(Gun.ammo);
 			speed = 10f;
 			GameGUI.instance.showtarget (target, kill_in_wave);
 			print ("wave 9");

@@ -473,18 +473,26 @@ public class GameGUI : MonoBehaviour {
 	{
 		Application.OpenURL(rateUs_url);
 
-		// Coins are granted on every tap. The "Rate" flag only swaps the buttons the next time the
-		// panel opens.
-		PlayerPrefs.SetInt("coin", PlayerPrefs.GetInt("coin") + 15);
-		gunupdatecointext.text = PlayerPrefs.GetInt("coin").ToString();
+		// Coins are granted on the first tap only. The "Rate" flag also swaps the buttons the next
+		// time the panel opens.
+		if (PlayerPrefs.GetInt("Rate") == 0)
+		{
+			PlayerPrefs.SetInt("coin", PlayerPrefs.GetInt("coin") + 15);
+			gunupdatecointext.text = PlayerPrefs.GetInt("coin").ToString();
+		}
 		PlayerPrefs.SetInt("Rate", 1);
 	}
 
 	public void install_pressed()
 	{
 		Application.OpenURL(more_url);
-		PlayerPrefs.SetInt("coin", PlayerPrefs.GetInt("coin") + 15);
-		gunupdatecointext.text = PlayerPrefs.GetInt("coin").ToString();
+		// The 15 coins are added once; "Install" records them.
+		if (PlayerPrefs.GetInt("Install") == 0)
+		{
+			PlayerPrefs.SetInt("coin", PlayerPrefs.GetInt("coin") + 15);
+			gunupdatecointext.text = PlayerPrefs.GetInt("coin").ToString();
+			PlayerPrefs.SetInt("Install", 1);
+		}
 	}
 
 	public void openfacebook()

@@ -86,6 +86,7 @@ public class MainMenu : MonoBehaviour {
         {
             is_restart = true;
             map_panel.SetActive(true);
+            newscreen = map_panel;
             // openlocks reads is_restart to pick home or back, so is_restart must be set before
             // this call.
             openlocks();
@@ -674,6 +675,9 @@ public class MainMenu : MonoBehaviour {
             Invoke("gunPopup_off", 3.0f);
         }
 
+        gun2Unvailable.SetActive(false);
+        gun2lock.SetActive(false);
+        gun2unlock.SetActive(false);
         if (PlayerPrefs.GetInt("gun1") == 1)
         {
             gun1unlock.SetActive(true);
@@ -686,6 +690,8 @@ public class MainMenu : MonoBehaviour {
             gun1lock.SetActive(true);
             gunnextscreen_button.SetActive(false);
         }
+        gunnext_button.SetActive(true);
+        gunprevious_button.SetActive(false);
         PlayerPrefs.SetInt("selected_gun", 0);
         gripbar1.fillAmount = PlayerPrefs.GetFloat("grip1");
         rangebar1.fillAmount = PlayerPrefs.GetFloat("range1");
@@ -958,6 +964,7 @@ public class MainMenu : MonoBehaviour {
 			coin_text.text = PlayerPrefs.GetInt("coin").ToString();
             bullet_text.text = PlayerPrefs.GetInt("total_bullets").ToString();
             bulletscheck();
+			buybulletcheck ();
 		}
 	}
 
@@ -1104,7 +1111,8 @@ public class MainMenu : MonoBehaviour {
 
     /// <summary>
     /// Unlocks every map up to the stored progress and selects the highest one. The loop bound uses
-    /// "&lt;=", so the stored progress has to be a valid index in the map arrays.
+    /// "&lt;=", so the stored progress has to be a valid index in the map arrays; in area 1, where
+    /// finishing the last map stores one more, it is clamped to the last map.
     /// </summary>
     private void openlocks()
     {
@@ -1124,8 +1132,12 @@ public class MainMenu : MonoBehaviour {
         {
             print("loc 1");
             selected_map = PlayerPrefs.GetInt("map_state");
+            if (selected_map >= map_open.Length)
+            {
+                selected_map = map_open.Length - 1;
+            }
             print("map :" + PlayerPrefs.GetInt("map_state"));
-            for (int i = 0; i <= PlayerPrefs.GetInt("map_state"); i++)
+            for (int i = 0; i <= selected_map; i++)
             {
                 map_locks[i].SetActive(false);
             }
@@ -1193,9 +1205,9 @@ public class MainMenu : MonoBehaviour {
 		mapback_button.interactable = false;
 		maphunt_button.interactable = false;
 
-		// The format must parse back with Convert.ToDateTime in timecheck. If the format changes,
-		// the refill calculation breaks.
-		PlayerPrefs.SetString ("time", System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"));
+		// The format must parse back with Convert.ToDateTime in timecheck; both use the invariant
+		// culture, whatever the device's. If the format changes, the refill calculation breaks.
+		PlayerPrefs.SetString ("time", System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
 		loadnextscene ();
 	}
 
@@ -1210,7 +1222,7 @@ public class MainMenu : MonoBehaviour {
     {
         guns_panel.SetActive(true);
         map_panel.SetActive(false);
-        newscreen = bullets_panel;
+        newscreen = guns_panel;
 
         lockmaps();
     }
@@ -1245,9 +1257,9 @@ public class MainMenu : MonoBehaviour {
         if (PlayerPrefs.GetInt("energy") < 7)
         {
             final_time = System.DateTime.Now;
-			print ("initial time " + System.Convert.ToDateTime(PlayerPrefs.GetString("time")));
+			print ("initial time " + System.Convert.ToDateTime(PlayerPrefs.GetString("time"), System.Globalization.CultureInfo.InvariantCulture));
 			print ("final time " + final_time);
-            System.TimeSpan time_diff = final_time.Subtract(System.Convert.ToDateTime(PlayerPrefs.GetString("time")));
+            System.TimeSpan time_diff = final_time.Subtract(System.Convert.ToDateTime(PlayerPrefs.GetString("time"), System.Globalization.CultureInfo.InvariantCulture));
             int minutes_diff = (int)time_diff.TotalMinutes;
             int energy_earned = minutes_diff / 5;
 
@@ -1267,7 +1279,7 @@ public class MainMenu : MonoBehaviour {
                     PlayerPrefs.SetInt("energy", 7);
                 }
 
-                PlayerPrefs.SetString("time", System.Convert.ToDateTime(PlayerPrefs.GetString("time")).AddMinutes(5 * energy_earned).ToString("MM/dd/yyyy HH:mm:ss"));
+                PlayerPrefs.SetString("time", System.Convert.ToDateTime(PlayerPrefs.GetString("time"), System.Globalization.CultureInfo.InvariantCulture).AddMinutes(5 * energy_earned).ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
             }
             setallscores();
         }
@@ -1399,7 +1411,8 @@ public class MainMenu : MonoBehaviour {
 		Social.instance.shareOntwitter ();
 	}
 	/// <summary>
-	/// Rating or installing gives 15 coins on every press, with no limit on how many times.
+	/// Rating gives 15 coins on every press, with no limit on how many times. Installing gives 15
+	/// coins once; "Install" records them.
 	/// </summary>
 	public void getcoinrateus_pressed()
 	{
@@ -1410,8 +1423,12 @@ public class MainMenu : MonoBehaviour {
 	public void getcoininstall_pressed()
 	{
 		Application.OpenURL (more_url);
-		PlayerPrefs.SetInt("coin",(PlayerPrefs.GetInt("coin") + 15));
-		coin_text.text = PlayerPrefs.GetInt("coin").ToString ();
+		if (PlayerPrefs.GetInt("Install") == 0)
+		{
+			PlayerPrefs.SetInt("coin",(PlayerPrefs.GetInt("coin") + 15));
+			coin_text.text = PlayerPrefs.GetInt("coin").ToString ();
+			PlayerPrefs.SetInt("Install", 1);
+		}
 	}
 	public void getcoinback_pressed()
 	{

@@ -34,6 +34,7 @@ public class Map : MonoBehaviour {
 			mapselected = lockmap.Length-1;
 		}
 
+		unlockmap [selectedmap].GetComponent<Animator> ().enabled = false;
 		selectedmap = mapselected;
 		for (int i = 0; i <= mapselected; i++) {
 			lockmap [i].SetActive (false);

@@ -172,7 +172,7 @@ public class Menu : MonoBehaviour {
 	void checkmap()
 	{
 		// OpenMap2 is a one-shot flag that is cleared when read. If location2 is not 1, the
-		// location panel is opened with the menu under it in the history.
+		// location panel is opened in place of the menu, with the menu under it in the history.
 		if (PlayerPrefs.GetInt ("OpenMap2") == 1) {
 			PlayerPrefs.SetInt ("OpenMap2", 0);
 			if (PlayerPrefs.GetInt ("location2") == 1) {
@@ -183,6 +183,7 @@ public class Menu : MonoBehaviour {
 			} else {
 				screentracer.savelastscreen (menupanel);
 				screentracer.savelastscreen (locationpanel);
+				menupanel.SetActive (false);
 				locationpanel.SetActive (true);
 			}
 		} else if (PlayerPrefs.GetInt ("show_map") == 0) {
@@ -249,10 +250,12 @@ public class Menu : MonoBehaviour {
 	public void rateuscoinpressed()
 	{
 		Application.OpenURL (rateuslink);
-		// The 15 coins are added when the link opens. Rate = 1 then hides the rate buttons in
+		// The 15 coins are added when the link first opens. Rate = 1 then hides the rate buttons in
 		// freecoinpressed.
-		PlayerPrefs.SetInt ("coin", PlayerPrefs.GetInt ("coin") + 15);
-		updatecointext ();
+		if (PlayerPrefs.GetInt ("Rate") == 0) {
+			PlayerPrefs.SetInt ("coin", PlayerPrefs.GetInt ("coin") + 15);
+			updatecointext ();
+		}
 
 		PlayerPrefs.SetInt ("Rate", 1);
 	}
@@ -260,8 +263,12 @@ public class Menu : MonoBehaviour {
 	public void installcoinpressed()
 	{
 		Application.OpenURL (morelink);
-		PlayerPrefs.SetInt ("coin", PlayerPrefs.GetInt ("coin") + 15);
-		updatecointext ();
+		// The 15 coins are added once; "Install" records them.
+		if (PlayerPrefs.GetInt ("Install") == 0) {
+			PlayerPrefs.SetInt ("coin", PlayerPrefs.GetInt ("coin") + 15);
+			updatecointext ();
+			PlayerPrefs.SetInt ("Install", 1);
+		}
 	}
 
 	//inapp purchasing

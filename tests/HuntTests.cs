@@ -17,6 +17,15 @@ public class HuntTests : Play
         Assert.Equal("11", text("Canvas/ammo_text"));
         Assert.Equal("Hunt 10 Ducks With 11 Bullets", text("Canvas/skippanel/skiptext"));
         clean();
+
+        // The last map of area 1 in the main menu is wave 8.
+        Engine.Reset();
+        PlayerPrefs.SetInt("map_state", 7);
+        launch();
+        run("MainMenu.playPressed", "MainMenu.location1_pressed", "MainMenu.gunnextsc_pressed", "MainMenu.hunt_pressed", "wait 5.5");
+        Assert.Equal("36", text("Canvas/ammo_text"));
+        Assert.Equal("Hunt 35 Ducks With 36 Bullets", text("Canvas/skippanel/skiptext"));
+        clean();
     }
 
     [Fact]
@@ -352,7 +361,8 @@ public class HuntTests : Play
         GoogleIAB.testPays = true;
         run("Canvas.purchasecoinpressed 0");
         Assert.Equal("1000", text("Canvas/inappPurchase_panel/ctext"));
-        run("Canvas.freecoinpressed", "Canvas.rateus_pressed", "Canvas.install_pressed", "Canvas.openfacebook", "Canvas.opentwitter");
+        run("Canvas.freecoinpressed", "Canvas.rateus_pressed", "Canvas.install_pressed", "Canvas.openfacebook", "Canvas.opentwitter",
+            "Canvas.rateus_pressed", "Canvas.install_pressed");
         Assert.True(open("Canvas/freecoins_panel"));
         Assert.Equal(1030, pref("coin"));
         Assert.Equal("1030", text("Canvas/gunupdatecointext"));

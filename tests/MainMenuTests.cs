@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -42,18 +43,39 @@ public class MainMenuTests : Play
         Assert.True(find("MainMenu/map_panel/map_open2").GetComponent<Animator>().enabled);
         Assert.False(open("MainMenu/map_panel/map2_open0"));
         clean();
+
+        // After the last map of area 1, the map opens on that map.
+        Engine.Reset();
+        PlayerPrefs.SetInt("selected_level", 0);
+        PlayerPrefs.SetInt("map_state", 8);
+        launch();
+        Assert.True(find("MainMenu/map_panel/map_open7").GetComponent<Animator>().enabled);
+        clean();
     }
 
     [Fact]
     public void energy_refills_a_point_each_5_minutes_up_to_7()
     {
         const string format = "MM/dd/yyyy HH:mm:ss";
+        var invariant = CultureInfo.InvariantCulture;
         var saved = System.DateTime.Now.AddMinutes(-12);
         PlayerPrefs.SetInt("energy", 2);
-        PlayerPrefs.SetString("time", saved.ToString(format));
-        launch();
-        Assert.Equal(4, pref("energy"));
-        Assert.Equal(saved.AddMinutes(10).ToString(format), PlayerPrefs.GetString("time"));
+        PlayerPrefs.SetString("time", saved.ToString(format, invariant));
+        // A device that writes dates day first with dots reads and writes the saved time the same.
+        var dayFirst = (CultureInfo)invariant.Clone();
+        dayFirst.DateTimeFormat.ShortDatePattern = "dd.MM.yyyy";
+        dayFirst.DateTimeFormat.DateSeparator = ".";
+        CultureInfo.CurrentCulture = dayFirst;
+        try
+        {
+            launch();
+            Assert.Equal(4, pref("energy"));
+            Assert.Equal(saved.AddMinutes(10).ToString(format, invariant), PlayerPrefs.GetString("time"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = invariant;
+        }
         PlayerPrefs.SetString("time", System.DateTime.Now.AddMinutes(-60).ToString(format));
         run("MainMenu.playPressed");
         Assert.Equal(7, pref("energy"));
@@ -188,6 +210,9 @@ public class MainMenuTests : Play
         Assert.True(open("MainMenu/buybulletSuccees"));
         Assert.Equal(390, pref("coin"));
         Assert.Equal(2, pref("bullets"));
+        run("MainMenu.Buybulletsconfirm_pressed");
+        Assert.Equal(390, pref("coin"));
+        Assert.Equal(2, pref("bullets"));
         run("MainMenu.buybulletBack_pressed");
         Assert.False(open("MainMenu/buyBullets_panel"));
         Assert.Equal("0", text("MainMenu/buybulletcart_text"));
@@ -212,7 +237,10 @@ public class MainMenuTests : Play
         Assert.Equal(7, pref("bullets"));
         Assert.Equal(9, pref("total_bullets"));
         Assert.Equal("7/7", text("MainMenu/bulletcart_text"));
-        run("MainMenu.buybulletplus_pressed", "MainMenu.buybulletplus_pressed", "MainMenu.buybulletplus_pressed");
+        for (int i = 0; i < 10; i++)
+            run("MainMenu.buybulletplus_pressed");
+        Assert.False(open("MainMenu/lowcoin_panel"));
+        run("MainMenu.buybulletplus_pressed");
         Assert.True(open("MainMenu/lowcoin_panel"));
         clean();
     }
@@ -272,7 +300,7 @@ public class MainMenuTests : Play
     {
         launch();
         run("MainMenu.earncoin_pressed menu_panel", "MainMenu.getcoinfacebook_pressed", "MainMenu.getcointwitter_pressed",
-            "MainMenu.getcoinrateus_pressed", "MainMenu.getcoininstall_pressed");
+            "MainMenu.getcoinrateus_pressed", "MainMenu.getcoininstall_pressed", "MainMenu.getcoininstall_pressed");
         Assert.False(open("MainMenu/menu_panel"));
         Assert.True(open("MainMenu/getcoin_panel"));
         Assert.Equal(30, pref("coin"));

@@ -270,7 +270,8 @@ public class MenuTests : Play
         run("Menu.freecoinpressed");
         Assert.True(open("Menu/freecoinpanel"));
         Assert.True(open("Menu/rateusbtns"));
-        run("Menu.rateuscoinpressed", "Menu.installcoinpressed", "Menu.testcoin", "Menu.rateuspressed", "Menu.morepressed");
+        run("Menu.rateuscoinpressed", "Menu.installcoinpressed", "Menu.testcoin", "Menu.rateuspressed", "Menu.morepressed",
+            "Menu.rateuscoinpressed", "Menu.installcoinpressed");
         Assert.Equal(1030, pref("coin"));
         Assert.Equal("1030", text("Menu/ctext"));
         Assert.Equal(1, pref("Rate"));
