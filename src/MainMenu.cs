@@ -675,24 +675,7 @@ public class MainMenu : MonoBehaviour {
             Invoke("gunPopup_off", 3.0f);
         }
 
-        gun2Unvailable.SetActive(false);
-        gun2lock.SetActive(false);
-        gun2unlock.SetActive(false);
-        if (PlayerPrefs.GetInt("gun1") == 1)
-        {
-            gun1unlock.SetActive(true);
-            gun1lock.SetActive(false);
-            gunnextscreen_button.SetActive(true);
-        }
-        else
-        {
-            gun1unlock.SetActive(false);
-            gun1lock.SetActive(true);
-            gunnextscreen_button.SetActive(false);
-        }
-        gunnext_button.SetActive(true);
-        gunprevious_button.SetActive(false);
-        PlayerPrefs.SetInt("selected_gun", 0);
+        gunprevious_pressed();
         gripbar1.fillAmount = PlayerPrefs.GetFloat("grip1");
         rangebar1.fillAmount = PlayerPrefs.GetFloat("range1");
         gripbar2.fillAmount = PlayerPrefs.GetFloat("grip2");
@@ -1257,9 +1240,10 @@ public class MainMenu : MonoBehaviour {
         if (PlayerPrefs.GetInt("energy") < 7)
         {
             final_time = System.DateTime.Now;
-			print ("initial time " + System.Convert.ToDateTime(PlayerPrefs.GetString("time"), System.Globalization.CultureInfo.InvariantCulture));
+            initail_time = System.Convert.ToDateTime(PlayerPrefs.GetString("time"), System.Globalization.CultureInfo.InvariantCulture);
+			print ("initial time " + initail_time);
 			print ("final time " + final_time);
-            System.TimeSpan time_diff = final_time.Subtract(System.Convert.ToDateTime(PlayerPrefs.GetString("time"), System.Globalization.CultureInfo.InvariantCulture));
+            System.TimeSpan time_diff = final_time.Subtract(initail_time);
             int minutes_diff = (int)time_diff.TotalMinutes;
             int energy_earned = minutes_diff / 5;
 
@@ -1279,7 +1263,7 @@ public class MainMenu : MonoBehaviour {
                     PlayerPrefs.SetInt("energy", 7);
                 }
 
-                PlayerPrefs.SetString("time", System.Convert.ToDateTime(PlayerPrefs.GetString("time"), System.Globalization.CultureInfo.InvariantCulture).AddMinutes(5 * energy_earned).ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
+                PlayerPrefs.SetString("time", initail_time.AddMinutes(5 * energy_earned).ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
             }
             setallscores();
         }
