@@ -52,8 +52,7 @@ public class Duck : MonoBehaviour {
 
     void duckSpedd () {
         // Random wing-beat rate per duck, e.g. 0.7 plays the fly clip at 70 percent speed.
-        float speedd = Random.Range(0.4f, 1.0f);
-        GetComponent<Animation> () ["fly"].speed = speedd;
+        GetComponent<Animation> () ["fly"].speed = Random.Range(0.4f, 1.0f);
         GetComponent<Animation> ().Play ("fly");
     }
 		

@@ -228,13 +228,11 @@ public class GameGUI : MonoBehaviour {
 		PlayerPrefs.SetInt("show_map", 0);
 		if(PlayerPrefs.GetInt("selected_level")==0)
 			{
-				int lvl_no =PlayerPrefs.GetInt("wave_no");
-			FirebaseAnalytics.LogEvent("L1_W"+lvl_no+"_quit","quit",1);
+			FirebaseAnalytics.LogEvent("L1_W"+PlayerPrefs.GetInt("wave_no")+"_quit","quit",1);
 			}
 		else
 			{
-				int lvl_no =PlayerPrefs.GetInt("map_state2");
-				FirebaseAnalytics.LogEvent("L2_W"+lvl_no+"_quit","quit",1);
+				FirebaseAnalytics.LogEvent("L2_W"+PlayerPrefs.GetInt("map_state2")+"_quit","quit",1);
 			}
 
 		PlayerPrefs.SetInt("score", PlayerPrefs.GetInt("score") + score);
@@ -379,15 +377,13 @@ public class GameGUI : MonoBehaviour {
 			{
 				PlayerPrefs.SetInt("map_state", PlayerPrefs.GetInt("wave_no"));
 			}
-			int lvl_no = PlayerPrefs.GetInt("wave_no");
-		FirebaseAnalytics.LogEvent("L1_W"+lvl_no+"_pass","pass",1);
+		FirebaseAnalytics.LogEvent("L1_W"+PlayerPrefs.GetInt("wave_no")+"_pass","pass",1);
 		}
 		
 		else
 		{
 			seasoncomplete_panel.SetActive(true);
-			int lvl_no2 = PlayerPrefs.GetInt("map_state2");
-		FirebaseAnalytics.LogEvent("L2_W"+lvl_no2+"_pass","pass",1);
+		FirebaseAnalytics.LogEvent("L2_W"+PlayerPrefs.GetInt("map_state2")+"_pass","pass",1);
 		}
 		// Runs after banking, so leftover-ammo bonus coins are added to the saved total on their
 		// own.
@@ -602,11 +598,11 @@ public class GameGUI : MonoBehaviour {
 		if(PlayerPrefs.GetInt("sound")==0){
 			GetComponent<AudioSource>().Stop();
 			GetComponent<AudioSource>().volume = 0;
-			dog_image.gameObject.GetComponent<AudioSource>().enabled = false;
+			dog_image.GetComponent<AudioSource>().enabled = false;
 		}else{
 			GetComponent<AudioSource>().Play();
 			GetComponent<AudioSource>().volume = 1;
-			dog_image.gameObject.GetComponent<AudioSource>().enabled = true;
+			dog_image.GetComponent<AudioSource>().enabled = true;
 		}
 	}
 }

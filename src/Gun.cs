@@ -156,9 +156,6 @@ public class Gun : MonoBehaviour {
 
 	void shoot(){
 
-		Vector3 p = Camera.main.ScreenToWorldPoint(pointer.transform.position);
-
-		p = new Vector3(p.x, p.y, Camera.main.transform.position.z);
 		print("shoot");
 		Ray ray = Camera.main.ScreenPointToRay(pointer.transform.position);
 		// Ducks nearer than 20 units use radius_near, farther ones radius_far.

@@ -49,7 +49,7 @@ public class Leaderboard : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("score") > PlayerPrefs.GetInt("last_leader_score"))
             {
-                PlayGameServices.submitScore(leaderboard_id, (long)PlayerPrefs.GetInt("score"), string.Empty);
+                PlayGameServices.submitScore(leaderboard_id, PlayerPrefs.GetInt("score"), string.Empty);
             }
             else
                 PlayGameServices.showLeaderboards();
@@ -70,7 +70,7 @@ public class Leaderboard : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("score") > PlayerPrefs.GetInt("last_leader_score"))
             {
-                PlayGameServices.submitScore(leaderboard_id, (long)PlayerPrefs.GetInt("score"), string.Empty);
+                PlayGameServices.submitScore(leaderboard_id, PlayerPrefs.GetInt("score"), string.Empty);
             }
             else
                 PlayGameServices.showLeaderboards();

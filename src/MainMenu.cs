@@ -940,8 +940,7 @@ public class MainMenu : MonoBehaviour {
 				PlayerPrefs.SetInt ("bullets", (PlayerPrefs.GetInt ("bullets") + bullets));
 			} else {
 				PlayerPrefs.SetInt ("bullets", (PlayerPrefs.GetInt ("bullets") + remain));
-				int remain1 = bullets - remain;
-				PlayerPrefs.SetInt ("total_bullets", (PlayerPrefs.GetInt ("total_bullets") + remain1));
+				PlayerPrefs.SetInt ("total_bullets", (PlayerPrefs.GetInt ("total_bullets") + bullets - remain));
 			}
 
 			coin_text.text = PlayerPrefs.GetInt("coin").ToString();
