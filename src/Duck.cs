@@ -26,7 +26,7 @@ public class Duck : MonoBehaviour {
         is_animate = true;
         speed = 8f;
 
-        duckSpedd ();
+        duckSpeed ();
     }
 
 
@@ -50,7 +50,7 @@ public class Duck : MonoBehaviour {
     }
 
 
-    void duckSpedd () {
+    void duckSpeed () {
         // Random wing-beat rate per duck, e.g. 0.7 plays the fly clip at 70 percent speed.
         GetComponent<Animation> () ["fly"].speed = Random.Range(0.4f, 1.0f);
         GetComponent<Animation> ().Play ("fly");

@@ -9,7 +9,7 @@ using Firebase.Analytics;
 public class DuckHandle : MonoBehaviour {
 
     public Transform[] ducks;
-	Vector3[] temp;
+	Vector3[] start_positions;
 	Vector3 duckcam_position;
 	Quaternion duckcam_rotation;
 
@@ -37,9 +37,9 @@ public class DuckHandle : MonoBehaviour {
     void Start () {
 		Gun.ammo = 1;
         // Starting positions are recorded once; reset puts each duck back here.
-        temp = new Vector3 [ducks.Length];
+        start_positions = new Vector3 [ducks.Length];
         for (int i = 0; i < ducks.Length; i++) {
-            temp [i] = ducks[i].position;
+            start_positions [i] = ducks[i].position;
         }
 
     	wave ();
@@ -208,8 +208,8 @@ public class DuckHandle : MonoBehaviour {
 			Duck.direction = 0;
 			GameGUI.instance.disablewhistlePopup ();
 			// One path index for the whole flock so ducks keep formation.
-			int number = Random.Range (0, 3);
-			print ("pathnum " + number);
+			int pathnum = Random.Range (0, 3);
+			print ("pathnum " + pathnum);
 
 			for (int i = 0; i < ducks.Length; i++) {
 
@@ -220,10 +220,10 @@ public class DuckHandle : MonoBehaviour {
 					ducks [i].GetComponent<BoxCollider> ().enabled = true;
 				}
 
-				ducks [i].GetComponent<Duck> ().selectpath (number);
+				ducks [i].GetComponent<Duck> ().selectpath (pathnum);
 
 				ducks [i].GetComponent<Animation> ().Play ("fly", PlayMode.StopAll);
-				ducks [i].position = temp [i];
+				ducks [i].position = start_positions [i];
 				ducks [i].eulerAngles = new Vector3 (0f, 270f, 0f);
 				ducks [i].GetComponent<Duck> ().enabled = true;
 

@@ -14,7 +14,7 @@ public class Gun : MonoBehaviour {
 	public DuckHandle handle;
 	public Bullet[] bullet;
 
-	float firerate;
+	float nextfiretime;
 	public float radius_far;
 	public float radius_near;
 	public int reload_ratio;
@@ -170,13 +170,13 @@ public class Gun : MonoBehaviour {
 			hits = Physics.SphereCastAll(ray, radius_far);
 		}
 
-		int val = 0;
+		int duckhits = 0;
 		Transform target = null;
 
 		// If several ducks are hit, target ends up as the last one found.
 		for(int i=0; i< hits.Length;i++){
 				if (hits[i].collider.tag == "duck")
-					{  val=val+1;
+					{  duckhits=duckhits+1;
 						target = hits[i].collider.transform.Find("hit");	
 						print("hit target");
 					}
@@ -186,7 +186,7 @@ public class Gun : MonoBehaviour {
 		
 		// The multi-kill slow-motion shot is used only when two or more ducks are hit and the wave
 		// would not yet be complete. Kills are credited now, and duckdie finishes them off.
-		if (val >= 2 && ((handle.kill_in_wave + val) < handle.target))
+		if (duckhits >= 2 && ((handle.kill_in_wave + duckhits) < handle.target))
 		{	print("bullet 0");
 			// Saved so duckdie can restore the speed after the freeze.
 			duckspeed = Duck.speed;
@@ -198,7 +198,7 @@ public class Gun : MonoBehaviour {
 
 			Bullet.bullet_speed = 20;
 			stopflyinganim();
-			if(handle.killed+val==9){
+			if(handle.killed+duckhits==9){
 				print("9 killed");
 				bullet[0].is_reset = true;
 			}
@@ -206,11 +206,11 @@ public class Gun : MonoBehaviour {
 			bullet[0].gameObject.SetActive(true);
 			bullet[0].oNN();
 
-			handle.kill_in_wave = handle.kill_in_wave + val;
-			handle.killed = handle.killed + val;
+			handle.kill_in_wave = handle.kill_in_wave + duckhits;
+			handle.killed = handle.killed + duckhits;
 
-			GameGUI.instance.increseScore(5*val);
-			GameGUI.instance.increseCoin(15*val);
+			GameGUI.instance.increseScore(5*duckhits);
+			GameGUI.instance.increseCoin(15*duckhits);
 		}
  		else
 		 {
@@ -319,7 +319,7 @@ public class Gun : MonoBehaviour {
 		
 		
 		// Allows at most one shot per second of level time.
-		if (Time.timeSinceLevelLoad > firerate)
+		if (Time.timeSinceLevelLoad > nextfiretime)
 		{
 			GameGUI.instance.firesound();
 			shoot(); 
@@ -331,7 +331,7 @@ public class Gun : MonoBehaviour {
 			
 			GameGUI.instance.showAmmo(ammo);
 			GetComponent<Animation>().Play("Fire");
-			firerate = Time.timeSinceLevelLoad + 1f;
+			nextfiretime = Time.timeSinceLevelLoad + 1f;
 			
 			if (ammo == 0)
 			{

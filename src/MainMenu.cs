@@ -236,9 +236,9 @@ public class MainMenu : MonoBehaviour {
             else
             {
                 lowcoin_panel.SetActive (true);
-				// Clearing temp lets the low-coin buttons capture the current newscreen as the
+				// Clearing returnscreen lets the low-coin buttons capture the current newscreen as the
 				// screen to return to.
-				temp = null;
+				returnscreen = null;
                 print("location2 coin else");
             }
         }
@@ -410,7 +410,7 @@ public class MainMenu : MonoBehaviour {
 			} else
 			{
 				lowcoin_panel.SetActive (true);
-				temp = null;
+				returnscreen = null;
 			}
         }
     }
@@ -450,7 +450,7 @@ public class MainMenu : MonoBehaviour {
                 else
                 {
                     lowcoin_panel.SetActive(true);
-                    temp = null;
+                    returnscreen = null;
                 }
             }
             else
@@ -485,7 +485,7 @@ public class MainMenu : MonoBehaviour {
                 else
                 {
                     lowcoin_panel.SetActive(true);
-                    temp = null;
+                    returnscreen = null;
                 }
             }
             else
@@ -530,7 +530,7 @@ public class MainMenu : MonoBehaviour {
                 else
                 {
                     lowcoin_panel.SetActive(true);
-                    temp = null;
+                    returnscreen = null;
                 }
             }
             else
@@ -565,7 +565,7 @@ public class MainMenu : MonoBehaviour {
                 else
                 {
                     lowcoin_panel.SetActive(true);
-                    temp = null;
+                    returnscreen = null;
                 }
             }
             else
@@ -769,7 +769,7 @@ public class MainMenu : MonoBehaviour {
             else
             {
                 lowcoin_panel.SetActive(true);
-                temp = null;
+                returnscreen = null;
             }
         }
     }
@@ -909,7 +909,7 @@ public class MainMenu : MonoBehaviour {
 		else
 		{
 			lowcoin_panel.SetActive (true);
-			temp = null;
+			returnscreen = null;
 		}
 	}
 	public void buybulletminus_pressed()
@@ -1061,7 +1061,7 @@ public class MainMenu : MonoBehaviour {
     /// Shows the map icons for the selected area only. map_open and map_locks must be the same
     /// length, as must map2_open and map2_locks.
     /// </summary>
-    private void onof()
+    private void showareamaps()
     {
         if (PlayerPrefs.GetInt("selected_level") == 0)
         {
@@ -1098,7 +1098,7 @@ public class MainMenu : MonoBehaviour {
     /// </summary>
     private void openlocks()
     {
-        onof();
+        showareamaps();
         if (is_restart)
         {
             maphome_button.gameObject.SetActive(true);
@@ -1326,7 +1326,7 @@ public class MainMenu : MonoBehaviour {
 		else
 		{
 			lowcoin_panel.SetActive (true);
-			temp = null;
+			returnscreen = null;
 		}
 	}
 	public void energyminus_pressed()
@@ -1530,12 +1530,12 @@ public class MainMenu : MonoBehaviour {
     /// Holds the screen to return to while the low-coin flow takes over newscreen. A null value
     /// means nothing is held yet, so only the first redirect stores it.
     /// </summary>
-    private GameObject temp;
+    private GameObject returnscreen;
 
 	public void lowcoinEarncoin_pressed()
 	{
-		if (temp == null) {
-			temp = newscreen;
+		if (returnscreen == null) {
+			returnscreen = newscreen;
 			newscreen = lowcoin_panel;
 		}
 		lowcoin_panel.SetActive (false);
@@ -1544,8 +1544,8 @@ public class MainMenu : MonoBehaviour {
 
 	public void lowcoinPurchase_pressed()
 	{
-		if (temp == null) {
-			temp = newscreen;
+		if (returnscreen == null) {
+			returnscreen = newscreen;
 			newscreen = lowcoin_panel;
 		}
 		lowcoin_panel.SetActive (false);
@@ -1556,9 +1556,9 @@ public class MainMenu : MonoBehaviour {
 	public void lowcoinBack_pressed()
 	{
 
-		if (temp != null) {
-			newscreen = temp;
-			temp = null;
+		if (returnscreen != null) {
+			newscreen = returnscreen;
+			returnscreen = null;
 		}
 		lowcoin_panel.SetActive (false);
 	}
