@@ -201,7 +201,7 @@ public class DuckHandle : MonoBehaviour {
 
 			if (PlayerPrefs.GetInt ("selected_level") == 1) {
 				kill_in_wave = 0;
-				GameGUI.instance.showtarget (9, 0);
+				GameGUI.instance.showtarget (target, kill_in_wave);
 			}
 
 			// Shared stage reset, so every duck starts the path from waypoint 0 again.
