@@ -19,11 +19,7 @@ namespace GoogleMobileAds.Api
         public static readonly AdSize SmartBanner = new AdSize();
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type;
-        public double Amount;
-    }
+    public class Reward : EventArgs { }
 
     public class BannerView
     {
@@ -89,7 +85,7 @@ namespace GoogleMobileAds.Api
                 return;
             loaded = false;
             Debug.Log("ad rewarded video shown");
-            OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 20 });
+            OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }

@@ -39,9 +39,6 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position, transform.rotation * local(position));
 
-        /// <summary>position.z is the distance ahead of the camera.</summary>
-        public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position + transform.rotation * (local(position) * position.z);
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             var l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
@@ -84,8 +81,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public float distance;
-        public Vector3 point;
         public Transform transform => collider.transform;
     }
 
@@ -98,8 +93,8 @@ namespace UnityEngine
             foreach (var go in Engine.objects)
                 if (go.activeInHierarchy)
                     foreach (var box in go.GetComponents<BoxCollider>())
-                        if (box.enabled && box.sweep(ray, radius) is float d)
-                            hits.Add(new RaycastHit { collider = box, distance = d, point = ray.origin + ray.direction * d });
+                        if (box.enabled && box.sweep(ray, radius) != null)
+                            hits.Add(new RaycastHit { collider = box });
             return hits.ToArray();
         }
     }
@@ -115,7 +110,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public string clip;
-        public readonly List<string> queued = new List<string>();
 
         public AnimationState this[string name]
         {
@@ -130,24 +124,17 @@ namespace UnityEngine
         public bool Play(string animation)
         {
             clip = animation;
-            queued.Clear();
             return true;
         }
 
         public bool Play(string animation, PlayMode mode) => Play(animation);
 
-        public AnimationState PlayQueued(string animation)
-        {
-            queued.Add(animation);
-            return this[animation];
-        }
+        public AnimationState PlayQueued(string animation) => this[animation];
     }
 
     public class Animator : Behaviour
     {
-        public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-        public void SetBool(string name, bool value) => bools[name] = value;
+        public void SetBool(string name, bool value) { }
     }
 
     public class AudioClip : Object { }
@@ -156,11 +143,10 @@ namespace UnityEngine
     {
         public float volume = 1;
         public bool isPlaying;
-        public AudioClip lastShot;
 
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip) => lastShot = clip;
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class Material : Object { }
