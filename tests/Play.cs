@@ -85,7 +85,7 @@ public abstract class Play : IDisposable
     /// <summary>Drags the aim, as a player does, until the target's screen point is at the crosshair.</summary>
     protected static void aim(Transform target)
     {
-        float perPixel = MathF.Tan(30 * Mathf.Deg2Rad) / (Screen.height / 2f);
+        float perPixel = MathF.Tan(Camera.main.fieldOfView / 2 * Mathf.Deg2Rad) / (Screen.height / 2f);
         for (int i = 0; i < 12; i++)
         {
             var p = Camera.main.WorldToScreenPoint(target.position);
